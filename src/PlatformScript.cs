@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class PlatformScript : MonoBehaviour {
+
+    public GameObject spawnCollider;
+
+    void OnEnable()
+    {
+        spawnCollider.SetActive(true);
+    }
+	
+}
