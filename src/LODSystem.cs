@@ -1,5 +1,4 @@
 using UnityEngine;
-using SmartLocalization;
 
 public class LODSystem : MonoBehaviour {
 
@@ -74,3 +73,5 @@ QualityMode quality = QualityMode.LOW;
 		}
 	}
 }
+
+public enum QualityMode { LOW, HIGH }

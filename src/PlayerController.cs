@@ -2064,3 +2064,11 @@ public class PlayerController : MonoBehaviour
     #endregion
 
 }
+
+public enum PlayerState { NONE, JUMPING, FALLING, ROLLING, SWIPING_LEFT, SWIPING_RIGHT, STUMBLED, DEAD }
+
+public enum PlayerMovement { RUNNING, SLOW_RUN, FLYING, SURFING }
+
+public enum PlayerAbility { NONE }
+
+public enum NextAbility { SURF, FLY, MAGNET, DESTROY }

@@ -129,3 +129,5 @@ public class SwipeController : MonoBehaviour
 		_bFingerDown = false;
 	}
 }
+
+public enum SWIPE { LEFT, RIGHT, UP, DOWN }

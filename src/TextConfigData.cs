@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 [Serializable]
 public class TextConfigData : ScriptableObject
 {
@@ -19,4 +18,10 @@ public class TextConfigData : ScriptableObject
 	public ListWrapper[] missions;
 
 	public ListWrapper[] texts;
+}
+
+[Serializable]
+public class ListWrapper
+{
+	public string[] texts;
 }
