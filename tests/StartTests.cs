@@ -1,0 +1,40 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class StartTests : GameTest
+{
+    [Fact]
+    public void TheLoaderSceneLoadsTheGameIntoTheMainMenu()
+    {
+        Start();
+
+        Assert.Equal(CurrentScreen.MAIN_MENU, UI.currentScreen);
+        Assert.True(UI.mainMenu.activeSelf);
+        Transform rig = Host.Find("CameraRig").transform;
+        Assert.Equal(-19.1f, rig.position.z, 3);
+        Assert.Equal(-5.4f, rig.position.y, 3);
+        Assert.Equal(new Vector3(0.6f, -5.41f, -12.1f).ToString(), Host.Find("Drone").transform.position.ToString());
+        Assert.Equal(new Vector3(0.1f, -7.45f, -12.93f).ToString(), PlayerPosition.ToString());
+        Assert.True(AudioController.Instance.musicSource.isPlaying);
+        Assert.Equal("bgMusic", AudioController.Instance.musicSource.clip.name);
+        var laid = Spawning.poolOfBakerStreetPlatforms.Concat(Spawning.poolOfParkPlatforms).Where(p => p.activeSelf).Select(p => p.transform.position.z).OrderBy(z => z);
+        Assert.Equal(new[] { 72.384f, 144.768f, 217.152f, 289.536f }, laid.Select(z => (float)System.Math.Round(z, 3)));
+        Assert.Empty(Spawning.listCurrentPatterns);
+    }
+
+    [Fact]
+    public void AFirstStartIsUnmutedInEnglishWithTheRunMission()
+    {
+        Start();
+
+        Assert.False(AudioController.Instance.musicSource.mute);
+        Assert.False(AudioController.Instance.soundsSource.mute);
+        Assert.Equal(49, LanguageController.Instance.languageIcon.spriteId);
+        Assert.Equal("Pause", LanguageController.Instance.pauseText.text);
+        Assert.Equal(0, MissionsController.CURRENT_MISSION);
+        Game.AreYouSureMenu();
+        Game.PlayGame();
+        Assert.Equal("Run 1500 meters", UI.missionText.text);
+    }
+}
