@@ -195,7 +195,7 @@ public static class SceneBuilder
         cameraObject.AddComponent<Camera>();
         cameraObject.AddComponent<EZCameraShake.CameraShaker>();
         LODSystem lod = rig.AddComponent<LODSystem>();
-        lod.bgPlane = Box("Background", rig.transform, 0f, 0f, 200f).transform;
+        lod.bgPlane = Box("Background", null, 0f, 0f, 200f).transform;
         Set(player, "bgPosition", lod.bgPlane);
         ResolutionManager resolution = rig.AddComponent<ResolutionManager>();
         resolution.shopScreen = shop;
