@@ -263,7 +263,7 @@ public static class SceneBuilder
         {
             Pattern("EasyPattern1", prefabs, 10, 1, (0f, 20f, ObstacleType.ZATARASA_JUMP), (-3f, 40f, ObstacleType.BUS), (3f, 40f, ObstacleType.ZATARASA_SLIDE)),
             Pattern("EasyPattern2", prefabs, 10, 2, (3f, 15f, ObstacleType.CAR), (0f, 35f, ObstacleType.ZATARASA_UPLNA), (-3f, 50f, ObstacleType.TREE)),
-            Pattern("EasyPattern3", prefabs, 12, 1, (-3f, 30f, ObstacleType.BUS_MOVING), (-3f, 45f, ObstacleType.BUS_MOVING_FOLLOWER), (3f, 30f, ObstacleType.ZATARASA_JUMP))
+            Pattern("EasyPattern3", prefabs, 10, 1, (-3f, 30f, ObstacleType.BUS_MOVING), (-3f, 45f, ObstacleType.BUS_MOVING_FOLLOWER), (3f, 30f, ObstacleType.ZATARASA_JUMP))
         };
         spawning.mediumPatternsPrefab = new[]
         {
@@ -277,7 +277,7 @@ public static class SceneBuilder
         };
         spawning.shortPatternsPrefab = new[]
         {
-            Pattern("ShortPattern", prefabs, 8, 1, (0f, 10f, ObstacleType.ZATARASA_JUMP), (3f, 25f, ObstacleType.ZATARASA_SLIDE), (-3f, 40f, ObstacleType.BUS))
+            Pattern("shortPattern", prefabs, 8, 1, (0f, 10f, ObstacleType.ZATARASA_JUMP), (3f, 25f, ObstacleType.ZATARASA_SLIDE), (-3f, 40f, ObstacleType.BUS))
         };
 
         // Drone rage: police drones to shoot down, the next pattern far ahead, and its end.
