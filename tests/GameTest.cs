@@ -80,6 +80,26 @@ public abstract class GameTest : IDisposable
         return pooled;
     }
 
+    // No pattern is ever laid: the marker on the starter platform that starts them is switched off.
+    protected static void EmptyStreet() => Host.Find("SpawnPatternInPlatform").SetActive(false);
+
+    // A pattern far ahead, for pickups to belong to as they do on the street.
+    protected static PatternObstacleController FarPattern()
+    {
+        GameObject pattern = Spawning.poolOfEasyPatterns[0];
+        pattern.transform.position = new Vector3(0f, -7.7f, 5000f);
+        pattern.SetActive(true);
+        return pattern.GetComponent<PatternObstacleController>();
+    }
+
+    protected static GameObject PlacePickup(GameObject pickup, float x, float distance)
+    {
+        PatternObstacleController pattern = FarPattern();
+        PlaceAhead(pickup, x, distance, -6.5f).transform.parent = pattern.transform;
+        pattern.listOfAttachedCoins.Add(pickup);
+        return pickup;
+    }
+
     public void Dispose()
     {
         Assert.Empty(Host.Errors);
