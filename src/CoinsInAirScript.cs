@@ -45,6 +45,7 @@ public class CoinsInAirScript : MonoBehaviour
 
                 GameObject coin = SpawningController.Instance.GetNextFreeCoin();
                 coin.transform.position = coinRoute.coinTransforms[j].position;
+                coin.transform.parent = transform;
                 coin.transform.GetChild(0).localRotation = Quaternion.Euler(new Vector3(0f, _fRotationPeriod, 0f));
                 // The turn is never reset, so it keeps growing by 20 per coin across every spawn
                 // pass.
