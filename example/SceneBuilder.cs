@@ -356,13 +356,13 @@ public static class SceneBuilder
     }
 
     // An obstacle of one lane on the ground (local y 0.45): one trigger box with the tag that
-    // PlayerTriggerScript reads, and a mission checker above it where one is named.
+    // PlayerTriggerScript reads, and a mission checker just past it where one is named.
     static GameObject Obstacle(string name, Transform parent, ObstacleType type, string tag, float height, string checker)
     {
         GameObject obstacle = Box(name, parent, 0f, 0f, 0f);
         obstacle.AddComponent<ObstacleScript>().obstacleType = type;
         Box("Block", obstacle.transform, 0f, 0.45f + height / 2f, 0f, tag, Size(2.6f, height, 1f));
-        if (checker != null) Box(checker, obstacle.transform, 0f, 0.45f + height + 2f, 0f, checker, Size(2.6f, 4f, 1f));
+        if (checker != null) Box(checker, obstacle.transform, 0f, 2.45f, 1.5f, checker, Size(2.6f, 4f, 1f));
         return obstacle;
     }
 
