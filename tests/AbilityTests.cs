@@ -125,4 +125,28 @@ public class AbilityTests : GameTest
         Assert.Equal("battery1", AudioController.Instance.soundsSource.lastPlayed.name);
         Assert.True(PlayerController.MAGNET_ON);
     }
+
+    [Fact]
+    public void OnlyInDroneRageTheNearestLivePoliceDroneInRangeIsTakenDown()
+    {
+        Run();
+        Vector3 from = PlayerPosition;
+        Spawning.SpawnNextDestroyingPattern(from.z + 30f);
+        Frames(12);
+        Spawning.DespawnObjectClosestToYou(from, 200f, 5f);
+        PoliceDroneObstacle[] drones = System.Array.ConvertAll(Spawning.currentDestroyingPattern.instantiatedObjects, o => o.GetComponent<PoliceDroneObstacle>());
+        Assert.DoesNotContain(drones, d => d.isDestroyed);
+
+        Player.StartDestroying();
+        Spawning.SpawnNextDestroyingPattern(from.z + 30f);
+        Frames(1);
+        Spawning.DespawnObjectClosestToYou(from, 200f, 5f);
+        Assert.True(drones[0].isDestroyed);
+        Assert.False(drones[1].isDestroyed);
+        Spawning.DespawnObjectClosestToYou(from, 200f, 5f);
+        Assert.True(drones[1].isDestroyed);
+        Assert.False(drones[2].isDestroyed);
+        Spawning.DespawnObjectClosestToYou(from, 75f, 5f);
+        Assert.False(drones[2].isDestroyed);
+    }
 }
