@@ -1,7 +1,7 @@
 /*
  * Shows the game's screens and HUD and keeps the coin bank. Awake publishes the Instance, loads
- * the bank and whether the tutorial is still to be played. PlayScreen swaps the main menu for the
- * in-game UI and starts the run; the main menu comes back on GameController.MAIN_MENU_DELEGATE.
+ * the bank and whether the tutorial is still to be played. PlayScreen starts the run; the in-game UI
+ * shows on GameController.PLAY_GAME_DELEGATE and the main menu on MAIN_MENU_DELEGATE.
  * ResultScreenIn banks the run's coins, picks the result quote by distance and shows the result.
  */
 using TMPro;
@@ -55,6 +55,7 @@ public class UIController : MonoBehaviour
         coinsCount = PlayerPrefs.GetInt("Coins", 0);
         PlayerController.TUTORIAL_ON = PlayerPrefs.GetInt("TutorialDone", 0) == 0;
         GameController.MAIN_MENU_DELEGATE += MainMenuScreen;
+        GameController.PLAY_GAME_DELEGATE += GameScreen;
     }
 
     public void MainMenuScreen()
@@ -68,10 +69,14 @@ public class UIController : MonoBehaviour
 
     public void PlayScreen()
     {
+        GameController.PLAY_GAME_DELEGATE();
+    }
+
+    public void GameScreen()
+    {
         mainMenu.SetActive(false);
         resultScreen.SetActive(false);
         ingameUI.SetActive(true);
-        GameController.PLAY_GAME_DELEGATE();
     }
 
     public void SaveTutorial()

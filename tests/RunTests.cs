@@ -42,6 +42,8 @@ public class RunTests : GameTest
         Assert.Equal(CurrentScreen.RESULT, UI.currentScreen);
         Game.PlayGame();
         Assert.Equal(CurrentScreen.GAME, UI.currentScreen);
+        Assert.True(UI.ingameUI.activeSelf);
+        Assert.False(UI.resultScreen.activeSelf);
         Assert.Equal(0f, PlayerController.DistanceRun);
         Assert.Equal(-12.93f, PlayerPosition.z, 3);
     }
