@@ -15,7 +15,7 @@ public class AbilityTests : GameTest
     [InlineData(1)]
     [InlineData(2)]
     [InlineData(3)]
-    [InlineData(5)]
+    [InlineData(4)]
     public void ThreeBatteriesFillTheBarAndStartTheAbilityShown(int seed)
     {
         Run(seed);

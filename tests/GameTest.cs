@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -18,6 +19,7 @@ public abstract class GameTest : IDisposable
         Screen.width = 1080;
         Screen.height = 1920;
         SystemInfo.graphicsDeviceName = "";
+        CultureInfo.CurrentUICulture = new CultureInfo("en-US");
         PlayerPrefs.FilePath = _prefs;
     }
 
