@@ -450,13 +450,15 @@ namespace UnityEngine
         static void Triggers()
         {
             List<Collider> colliders = ActiveColliders();
+            // Each collider's Rigidbody is looked up once a step, not once a pair.
+            Dictionary<Collider, Rigidbody> bodies = colliders.ToDictionary(c => c, c => c.attachedRigidbody);
             var touching = new List<(Collider, Collider)>();
-            foreach (Collider body in colliders.Where(c => c.attachedRigidbody != null))
+            foreach (Collider body in colliders.Where(c => bodies[c] != null))
             {
                 foreach (Collider other in colliders)
                 {
-                    if (other == body || !(body.isTrigger || other.isTrigger) || other.attachedRigidbody == body.attachedRigidbody) continue;
-                    if (other.attachedRigidbody != null && touching.Contains((other, body))) continue;
+                    if (other == body || !(body.isTrigger || other.isTrigger) || bodies[other] == bodies[body]) continue;
+                    if (bodies[other] != null && touching.Contains((other, body))) continue;
                     if (Physics.Overlap(body, other)) touching.Add((body, other));
                 }
             }
