@@ -5,6 +5,7 @@
  * error. End of input quits like `quit`.
  */
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public static class Program
@@ -28,6 +29,10 @@ public static class Program
         Host.RegisterScene("test", SceneBuilder.Build);
         Host.LoadScene(() => new GameObject("Loader").AddComponent<SceneLoader>());
         Host.Frames(2);
+        Vector3 scale = UIController.Instance.ingameUI.transform.localScale;
+        Vector3 position = UIController.Instance.ingameUI.transform.localPosition;
+        Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "ui scale {0} | in-game UI at x {1} y {2} z {3} | far clip {4} | background z {5}",
+            scale.x, position.x, position.y, position.z, Camera.main.farClipPlane, Host.Find("Background").transform.position.z));
         Console.WriteLine(Status());
 
         string line;
@@ -36,6 +41,12 @@ public static class Program
             string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) continue;
             if (words[0] == "quit") break;
+            // The revive window's two buttons can be tapped only while it is shown.
+            if ((words[0] == "revive" || words[0] == "norevive") && !UIController.Instance.reviveWindow.activeSelf)
+            {
+                Console.WriteLine("the revive window is not open");
+                continue;
+            }
             if (!Run(words))
             {
                 Console.WriteLine("unknown command: " + line);
@@ -92,9 +103,10 @@ public static class Program
         UIController ui = UIController.Instance;
         PlayerController player = ui._playerController;
         string language = LanguageController.Instance.languageIcon.spriteId switch { 49 => "EN", 54 => "DE", 55 => "FR", 56 => "PT", 53 => "ES", 52 => "IT", _ => "?" };
-        return string.Format("screen {0} | distance {1} | lane {2} | {3} {4} | coins {5} | bank {6} | mission \"{7}\" | language {8} | music {9} | sounds {10}",
+        return string.Format("screen {0} | distance {1} | lane {2} | {3} {4} | coins {5} | bank {6} | mission \"{7}\" | language {8} | music {9} | sounds {10} | shop x {11}",
             ui.currentScreen, (int)PlayerController.DistanceRun, PlayerController.CURRENT_LINE, player.playerState, player.playerMovement,
             ui.coinsCollected, ui.coinsCount, ui.missionText.text, language,
-            AudioController.Instance.musicSource.mute ? "off" : "on", AudioController.Instance.soundsSource.mute ? "off" : "on");
+            AudioController.Instance.musicSource.mute ? "off" : "on", AudioController.Instance.soundsSource.mute ? "off" : "on",
+            Host.Find("Accessories").transform.localPosition.x.ToString("0.##", CultureInfo.InvariantCulture));
     }
 }

@@ -32,6 +32,15 @@ public abstract class GameTest : IDisposable
     // A start of the game; the same PlayerPrefs file is read back, as on the next launch.
     protected void Start(int seed = 1)
     {
+        NewProcess(seed);
+        Host.RegisterScene("test", SceneBuilder.Build);
+        Host.LoadScene(() => new GameObject("Loader").AddComponent<SceneLoader>());
+        Host.Frames(2);
+    }
+
+    // The scripts' statics, the random seed and the stand-in as a new process has them, no scene.
+    protected void NewProcess(int seed = 1)
+    {
         foreach (Type type in typeof(PlayerController).Assembly.GetTypes())
         {
             foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
@@ -43,9 +52,6 @@ public abstract class GameTest : IDisposable
         PlayerPrefs.FilePath = _prefs;
         UnityEngine.Random.InitState(seed);
         Host.Reset();
-        Host.RegisterScene("test", SceneBuilder.Build);
-        Host.LoadScene(() => new GameObject("Loader").AddComponent<SceneLoader>());
-        Host.Frames(2);
     }
 
     // A start past the tutorial, as after a first game.

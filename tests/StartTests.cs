@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -36,5 +38,34 @@ public class StartTests : GameTest
         Game.AreYouSureMenu();
         Game.PlayGame();
         Assert.Equal("Run 1500 meters", UI.missionText.text);
+    }
+
+    [Fact]
+    public void TheExampleShowsTheFittedScreenAndTakesTheReviveButtonsOnlyInTheirWindow()
+    {
+        PlayerPrefs.SetInt("Coins", 1200);
+        PlayerPrefs.SetInt("TutorialDone", 1);
+        NewProcess();
+        var output = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetIn(new StringReader("play\nrevive\nnorevive\nshop 3\nwait 45\nquit\n"));
+        Console.SetOut(output);
+        try
+        {
+            Program.Main(new[] { "--screen", "1536x2048", "--gpu", "Mali-400" });
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+
+        string[] lines = output.ToString().Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries);
+        Assert.Equal("ui scale 0.7 | in-game UI at x 0 y 6.18 z -1.77 | far clip 120 | background z 110", lines[0]);
+        Assert.Equal("the revive window is not open", lines[3]);
+        Assert.Equal("the revive window is not open", lines[4]);
+        Assert.EndsWith("| shop x -6", lines[6]);
+        Assert.Equal(1200, UI.coinsCount);
+        Assert.Equal(CurrentScreen.GAME, UI.currentScreen);
+        Assert.False(UI.resultScreen.activeSelf);
     }
 }
