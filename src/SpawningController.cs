@@ -849,7 +849,7 @@ public class SpawningController : MonoBehaviour {
         GameObject pattern = poolOfShortPatterns[inactivePatterns[Random.Range(0, inactivePatterns.Count)]];
         print("Spawn short  " + pattern.name);
         //musim spawnut v arec aby to zacalo hrou
-        foreach(ObstacleScript dest in pattern.GetComponentsInChildren<ObstacleScript>())
+        foreach(ObstacleScript dest in pattern.GetComponentsInChildren<ObstacleScript>(true))
         {
             if(dest.transform.localPosition.z > length)
             {

@@ -55,7 +55,7 @@ public class SwipeController : MonoBehaviour
 		{
 			_bFingerDown = false;
 		}
-		if (_bFingerDown)
+		if (_bFingerDown && !recognizeOnMinimalLength)
 		{
 			_fTimer += Time.unscaledDeltaTime;
 			if (_fTimer > durationOfSwipe)

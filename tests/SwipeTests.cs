@@ -49,6 +49,21 @@ public class SwipeTests : GameTest
     }
 
     [Fact]
+    public void AFingerHeldStillPastTheSwipeDurationIsNoSwipe()
+    {
+        StartAfterTutorial();
+        Play();
+
+        var middle = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+        Host.SetMouse(true, middle);
+        Frames(30);
+        Host.SetMouse(false, middle);
+        Frames(15);
+        Assert.Equal(0, PlayerController.CURRENT_LINE);
+        Assert.Equal(PlayerState.NONE, Player.playerState);
+    }
+
+    [Fact]
     public void SwipesDoNothingInTheMenuOrWhenDead()
     {
         StartAfterTutorial();

@@ -70,16 +70,16 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : default(T);
         }
 
-        // Like Unity without includeInactive: objects below this one that are switched off, and
-        // everything under them, are left out.
-        public T[] GetComponentsInChildren<T>()
+        // Like Unity: without includeInactive, an object that is not active in the hierarchy (this
+        // one too) and everything under it are left out.
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var found = new List<T>();
-            Collect(this, found);
+            if (includeInactive || activeInHierarchy) Collect(this, found, includeInactive);
             return found.ToArray();
         }
 
-        static void Collect<T>(GameObject go, List<T> found)
+        static void Collect<T>(GameObject go, List<T> found, bool includeInactive)
         {
             foreach (Component c in go.components)
             {
@@ -87,7 +87,7 @@ namespace UnityEngine
             }
             foreach (Transform child in go.transform.children)
             {
-                if (child.gameObject.active) Collect(child.gameObject, found);
+                if (includeInactive || child.gameObject.active) Collect(child.gameObject, found, includeInactive);
             }
         }
 
@@ -106,7 +106,7 @@ namespace UnityEngine
         public T GetComponent<T>() => owner.GetComponent<T>();
         public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
         public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
-        public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
     }
 
     public class Behaviour : Component
