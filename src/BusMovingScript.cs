@@ -1,8 +1,8 @@
 /*
  * While activated, keeps a set of moving objects at a local z equal to the bus's lead over the
  * player, and places pooled coins on fixed points under the bus. Disabling deactivates those
- * coins, parks the moving objects at local z 100 and empties both lists. Enabling puts the first
- * child, cached in Awake, back on the moving list.
+ * coins still under the bus, parks the moving objects at local z 100 and empties both lists.
+ * Enabling puts the first child, cached in Awake, back on the moving list.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -67,7 +67,7 @@ public class BusMovingScript : MonoBehaviour
         isActivated = false;
         for (int i = 0; i < _listOfAttachedCoins.Count; i++)
         {
-            if (_listOfAttachedCoins[i] != null)
+            if (_listOfAttachedCoins[i] != null && _listOfAttachedCoins[i].transform.IsChildOf(transform))
                 _listOfAttachedCoins[i].SetActive(false);
         }
         _listOfAttachedCoins.Clear();

@@ -105,7 +105,7 @@ public class DroneMoving : MonoBehaviour
 
             if(t >= 0.9f)
             {
-                _bMoveToHandPos = false;
+                _bMoveToSurfPos = false;
                 transform.parent = positionOfLeg;
                 transform.localScale = new Vector3(1f,1f,-1f);
                 transform.localRotation = Quaternion.Euler(new Vector3(1.01f,-271.484f,-234.282f));
@@ -121,11 +121,11 @@ public class DroneMoving : MonoBehaviour
         else if(_bMoveToLegAfterRoll)
         {
             t += step*5;
-             transform.position = Vector3.Lerp(transform.position, new Vector3(0.068f,0.187f,-0.25f),t);
+             transform.localPosition = Vector3.Lerp(transform.localPosition, new Vector3(0.068f,0.187f,-0.25f),t);
 
             if(t >= 0.9f)
             {
-                _bMoveToHandPos = false;
+                _bMoveToLegAfterRoll = false;
                 transform.localScale = new Vector3(1f,1f,-1f);
                 transform.localRotation = Quaternion.Euler(new Vector3(1.01f,-271.484f,-234.282f));
                 transform.localPosition = new Vector3(0.068f,0.187f,-0.25f);

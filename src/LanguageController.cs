@@ -206,7 +206,7 @@ public class LanguageController : MonoBehaviour {
                 break;
         }
 
-        PlayerPrefs.SetString("Language",currentLanguage);
+        OnApplicationQuit();
         
         ChangeSpecificMesh(pauseText,_iPause);
 

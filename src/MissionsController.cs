@@ -44,6 +44,7 @@ public class MissionsController : MonoBehaviour
         CURRENT_MISSION = PlayerPrefs.GetInt("CurrentMission", 0);
         CURRENT_PROGRESS = PlayerPrefs.GetFloat("CurrentMissionProgress", 0);
         _fRequestedProgress = PlayerPrefs.GetFloat("RequestedProgress", 1500);
+        _bMissionPassed = PlayerPrefs.GetInt("MissionPassed", 0) == 1;
     }
 
     void Start()
@@ -85,6 +86,7 @@ public class MissionsController : MonoBehaviour
         PlayerPrefs.SetInt("CurrentMission", CURRENT_MISSION);
         PlayerPrefs.SetFloat("CurrentMissionProgress", CURRENT_PROGRESS);
         PlayerPrefs.SetFloat("RequestedProgress", _fRequestedProgress);
+        PlayerPrefs.SetInt("MissionPassed", _bMissionPassed ? 1 : 0);
     }
 
     void OnApplicationQuit()
