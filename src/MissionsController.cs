@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class MissionsController : MonoBehaviour
 {
-    private const int RUN = 0, COINS = 1, TRIP = 2, JUMP_OVER = 3, JUMP = 4, SLIDE = 5, SLIDE_UNDER = 6, SHOOT = 7, BATTERIES = 8, ABILITIES = 9, SURF = 10, FLY = 11;
+    public const int RUN = 0, COINS = 1, TRIP = 2, JUMP_OVER = 3, JUMP = 4, SLIDE = 5, SLIDE_UNDER = 6, SHOOT = 7, BATTERIES = 8, ABILITIES = 9, SURF = 10, FLY = 11;
     private static MissionsController _instance;
     public static float CURRENT_PROGRESS = 0;
     private int _iMissionDifficulty;

@@ -266,7 +266,7 @@ public class PlayerController : MonoBehaviour
                     }
                 }
                 DISTANCE_RUN += (speedOfPlayer * speedOfFlyKoeficient);
-                if (MissionsController.CURRENT_MISSION == 11)
+                if (MissionsController.CURRENT_MISSION == MissionsController.FLY)
                 {
                     MissionsController.CURRENT_PROGRESS += (speedOfPlayer * speedOfFlyKoeficient);
                 }
@@ -291,14 +291,14 @@ public class PlayerController : MonoBehaviour
 
                 if (playerMovement == PlayerMovement.SURFING)
                 {
-                    if (MissionsController.CURRENT_MISSION == 10)
+                    if (MissionsController.CURRENT_MISSION == MissionsController.SURF)
                     {
                         MissionsController.CURRENT_PROGRESS += (speedOfPlayer);
                     }
                 }
                 else
                 {
-                    if (MissionsController.CURRENT_MISSION == 0)
+                    if (MissionsController.CURRENT_MISSION == MissionsController.RUN)
                     {
                         MissionsController.CURRENT_PROGRESS += (speedOfPlayer);
                     }
@@ -606,7 +606,7 @@ public class PlayerController : MonoBehaviour
         if ((_bSwipeUp == false) && (_bLeftSwipe == false) && (_bRightSwipe == false))
         {
             shadowRenderer.enabled = false;
-            if (MissionsController.CURRENT_MISSION == 4)
+            if (MissionsController.CURRENT_MISSION == MissionsController.JUMP)
             {
                 MissionsController.CURRENT_PROGRESS++;
             }
@@ -771,7 +771,7 @@ public class PlayerController : MonoBehaviour
                 _animator.SetTrigger("Rolling");
             }
         }
-        if (MissionsController.CURRENT_MISSION == 5)
+        if (MissionsController.CURRENT_MISSION == MissionsController.SLIDE)
         {
             MissionsController.CURRENT_PROGRESS++;
         }
@@ -1099,7 +1099,7 @@ public class PlayerController : MonoBehaviour
 
     public void AddBatteryPart()
     {
-        if (MissionsController.CURRENT_MISSION == 8)
+        if (MissionsController.CURRENT_MISSION == MissionsController.BATTERIES)
         {
             MissionsController.CURRENT_PROGRESS++;
         }
@@ -1203,7 +1203,7 @@ public class PlayerController : MonoBehaviour
                     break;
 
             }
-            if (MissionsController.CURRENT_MISSION == 9)
+            if (MissionsController.CURRENT_MISSION == MissionsController.ABILITIES)
             {
                 MissionsController.CURRENT_PROGRESS++;
             }
@@ -1342,7 +1342,7 @@ public class PlayerController : MonoBehaviour
         {
             _bIsSlowed = true;
             slowDownKoeficient = 0.75f;
-            if (MissionsController.CURRENT_MISSION == 2)
+            if (MissionsController.CURRENT_MISSION == MissionsController.TRIP)
             {
                 MissionsController.CURRENT_PROGRESS++;
             }

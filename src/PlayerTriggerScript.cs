@@ -285,8 +285,8 @@ public class PlayerTriggerScript : MonoBehaviour
             _playerController.coinsCollectingParticle.Play();
 
 
-            // Mission 1 counts collected coins, one per coin.
-            if (MissionsController.CURRENT_MISSION == 1)
+            // The COINS mission counts collected coins, one per coin.
+            if (MissionsController.CURRENT_MISSION == MissionsController.COINS)
             {
                 MissionsController.CURRENT_PROGRESS++;
             }
@@ -408,16 +408,16 @@ public class PlayerTriggerScript : MonoBehaviour
         }
         else if (other.tag == "JumpChecker")
         {
-            // Mission 3 counts checkers passed while JUMPING; mission 6 counts those passed while
+            // JUMP_OVER counts checkers passed while JUMPING; SLIDE_UNDER counts those passed while
             // ROLLING.
-            if (MissionsController.CURRENT_MISSION == 3 && _playerController.playerState == PlayerState.JUMPING)
+            if (MissionsController.CURRENT_MISSION == MissionsController.JUMP_OVER && _playerController.playerState == PlayerState.JUMPING)
             {
                 MissionsController.CURRENT_PROGRESS++;
             }
         }
         else if (other.tag == "SlideChecker")
         {
-            if (MissionsController.CURRENT_MISSION == 6 && _playerController.playerState == PlayerState.ROLLING)
+            if (MissionsController.CURRENT_MISSION == MissionsController.SLIDE_UNDER && _playerController.playerState == PlayerState.ROLLING)
             {
                 MissionsController.CURRENT_PROGRESS++;
             }
@@ -425,11 +425,11 @@ public class PlayerTriggerScript : MonoBehaviour
         else if (other.tag == "JumpOrSlideChecker")
         {
             // One checker serves either mission; only the active mission number can count.
-            if (MissionsController.CURRENT_MISSION == 3 && _playerController.playerState == PlayerState.JUMPING)
+            if (MissionsController.CURRENT_MISSION == MissionsController.JUMP_OVER && _playerController.playerState == PlayerState.JUMPING)
             {
                 MissionsController.CURRENT_PROGRESS++;
             }
-            else if (MissionsController.CURRENT_MISSION == 6 && _playerController.playerState == PlayerState.ROLLING)
+            else if (MissionsController.CURRENT_MISSION == MissionsController.SLIDE_UNDER && _playerController.playerState == PlayerState.ROLLING)
             {
                 MissionsController.CURRENT_PROGRESS++;
             }

@@ -73,9 +73,9 @@ public class PoliceDroneObstacle : MonoBehaviour
                 }
 
                 // The shot is used up by any hit on a live drone, even when hp stays above zero;
-                // mission 7 counts each such hit.
+                // the SHOOT mission counts each such hit.
                 other.gameObject.SetActive(false);
-                if (MissionsController.CURRENT_MISSION == 7)
+                if (MissionsController.CURRENT_MISSION == MissionsController.SHOOT)
                 {
                     MissionsController.CURRENT_PROGRESS++;
                  } 

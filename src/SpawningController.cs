@@ -540,7 +540,7 @@ public class SpawningController : MonoBehaviour {
                 }
                 print("Mazem " + go.name);
 
-                if (MissionsController.CURRENT_MISSION == 7)
+                if (MissionsController.CURRENT_MISSION == MissionsController.SHOOT)
                 {
                     MissionsController.CURRENT_PROGRESS += 1;
                 }
