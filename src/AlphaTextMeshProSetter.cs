@@ -7,22 +7,22 @@ using TMPro;
 public class AlphaTextMeshProSetter : MonoBehaviour
 {
     public float alpha;
-    TextMeshPro sprite;
+    TextMeshPro textMesh;
     Color color;
     // Start is called before the first frame update
     void Start()
     {
-        sprite = GetComponent<TextMeshPro>();
-        color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, alpha);
+        textMesh = GetComponent<TextMeshPro>();
+        color = new Color(textMesh.color.r, textMesh.color.g, textMesh.color.b, alpha);
     }
 
     // Update is called once per frame
     void Update()
     {
-        if (sprite.color.a != alpha)
+        if (textMesh.color.a != alpha)
         {
             color.a = alpha;
-            sprite.color = color;
+            textMesh.color = color;
         }
     }
 }

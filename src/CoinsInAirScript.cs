@@ -9,7 +9,7 @@ using UnityEngine;
 public class CoinsInAirScript : MonoBehaviour
 {
     public CoinRouteScript[] coinRoutes;
-    float _fRotationPeriod;
+    float _fCurrentRotation;
 
     bool _bCanInstantiate = false;
     public List<GameObject> _listOFCoins = new List<GameObject>();
@@ -46,10 +46,10 @@ public class CoinsInAirScript : MonoBehaviour
                 GameObject coin = SpawningController.Instance.GetNextFreeCoin();
                 coin.transform.position = coinRoute.coinTransforms[j].position;
                 coin.transform.parent = transform;
-                coin.transform.GetChild(0).localRotation = Quaternion.Euler(new Vector3(0f, _fRotationPeriod, 0f));
+                coin.transform.GetChild(0).localRotation = Quaternion.Euler(new Vector3(0f, _fCurrentRotation, 0f));
                 // The turn is never reset, so it keeps growing by 20 per coin across every spawn
                 // pass.
-                _fRotationPeriod += 20;
+                _fCurrentRotation += 20;
                 coin.SetActive(true);
                 _listOFCoins.Add(coin);
             }

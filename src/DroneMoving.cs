@@ -189,7 +189,7 @@ public class DroneMoving : MonoBehaviour
         _bMoveToLegAfterRoll = false;
     }
 
-    public void MoveToLefAfterRoll()
+    public void MoveToLegAfterRoll()
     {
         print("move to left while rolling pos");
         step = speedOfMoving * Time.fixedDeltaTime;

@@ -19,8 +19,8 @@ public class PatternObstacleController : MonoBehaviour
 
     private bool _bCanSpawnAbility=true;
     private bool _bCanSpawnObstacles;
-    private float _fRotationPeriod;
-    private int _iPosition=1;
+    private float _fCurrentRotation;
+    private int _iMirror=1;
     private BusMovingScript _leadingBus;
 
     #region Monobehaviour
@@ -53,9 +53,9 @@ public class PatternObstacleController : MonoBehaviour
                 {
                     GameObject coin = SpawningController.Instance.GetNextFreeCoin();
                     var pos = coinRoute.coinTransforms[j].position;
-                    coin.transform.position = new Vector3(pos.x * _iPosition, pos.y, pos.z);
-                    coin.transform.GetChild(0).localRotation = Quaternion.Euler(new Vector3(0, _fRotationPeriod, 0));
-                    _fRotationPeriod += 20;
+                    coin.transform.position = new Vector3(pos.x * _iMirror, pos.y, pos.z);
+                    coin.transform.GetChild(0).localRotation = Quaternion.Euler(new Vector3(0, _fCurrentRotation, 0));
+                    _fCurrentRotation += 20;
                     coin.transform.parent = this.transform;
                     coin.SetActive(true);
                     listOfAttachedCoins.Add(coin);
@@ -88,10 +88,10 @@ public class PatternObstacleController : MonoBehaviour
                          if (coin != null)
                          {
                              var pos = coinsRoutes[0].coinTransforms[j].position;
-                             coin.transform.position = new Vector3(pos.x * _iPosition, pos.y, pos.z);
+                             coin.transform.position = new Vector3(pos.x * _iMirror, pos.y, pos.z);
                              coin.transform.GetChild(0).localRotation =
-                                 Quaternion.Euler(new Vector3(0, _fRotationPeriod, 0));
-                             _fRotationPeriod += 20;
+                                 Quaternion.Euler(new Vector3(0, _fCurrentRotation, 0));
+                             _fCurrentRotation += 20;
                              coin.transform.parent = this.transform;
                              coin.SetActive(true);
                              listOfAttachedCoins.Add(coin);
@@ -116,9 +116,9 @@ public class PatternObstacleController : MonoBehaviour
                     if (coin != null)
                     {
                         var pos = coinsRoutes[1].coinTransforms[j].position;
-                        coin.transform.position = new Vector3(pos.x * _iPosition, pos.y, pos.z);
-                        coin.transform.GetChild(0).localRotation = Quaternion.Euler(new Vector3(0, _fRotationPeriod, 0));
-                        _fRotationPeriod += 20;
+                        coin.transform.position = new Vector3(pos.x * _iMirror, pos.y, pos.z);
+                        coin.transform.GetChild(0).localRotation = Quaternion.Euler(new Vector3(0, _fCurrentRotation, 0));
+                        _fCurrentRotation += 20;
                         coin.transform.parent = this.transform;
                         coin.SetActive(true);
                         listOfAttachedCoins.Add(coin);
@@ -292,7 +292,7 @@ public class PatternObstacleController : MonoBehaviour
 
                 instantiatedObjects[i].transform.SetParent(transform);
                 var pos = positionsOfObstacles[i].transform.position;
-                instantiatedObjects[i].transform.position = new Vector3(pos.x * _iPosition, pos.y, pos.z);
+                instantiatedObjects[i].transform.position = new Vector3(pos.x * _iMirror, pos.y, pos.z);
                 instantiatedObjects[i].transform.localRotation = positionsOfObstacles[i].transform.localRotation;
                 instantiatedObjects[i].SetActive(true);
             }
@@ -301,10 +301,10 @@ public class PatternObstacleController : MonoBehaviour
 
     void OnEnable()
     {
-        _iPosition= (UnityEngine.Random.value > .5f ? 1 : -1);
+        _iMirror= (UnityEngine.Random.value > .5f ? 1 : -1);
         if (tutorialPattern)
         {
-            _iPosition = 1;
+            _iMirror = 1;
         }
         _bCanSpawnAbility = true;
         if (_bCanSpawnObstacles || tutorialPattern)
@@ -351,7 +351,7 @@ public class PatternObstacleController : MonoBehaviour
             }
         }
 
-        _fRotationPeriod = 0;
+        _fCurrentRotation = 0;
         _leadingBus = null;
         listOfAttachedCoins.Clear();
 

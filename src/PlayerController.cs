@@ -1636,7 +1636,7 @@ public class PlayerController : MonoBehaviour
         print("end of rooling on surf");
         if (SURF_ON)
         {
-            droneMoving.MoveToLefAfterRoll();
+            droneMoving.MoveToLegAfterRoll();
         }
         else
         {
