@@ -11,7 +11,7 @@ public class MissionsController : MonoBehaviour
     private int _iMissionDifficulty;
     private float _fRequestedProgress;
     private bool _bMissionPassed;
-    private System.Collections.Generic.List<int[]> _poolsOfValues = new System.Collections.Generic.List<int[]>();
+    private List<int[]> _poolsOfValues = new List<int[]>();
     private int[] _rewards = { 100, 150, 200, 250 };
 
 

@@ -40,7 +40,7 @@ public class PatternObstacleController : MonoBehaviour
         }
     }
 
-    private System.Collections.IEnumerator SpawnObjects()
+    private IEnumerator SpawnObjects()
     {
         yield return null;
 

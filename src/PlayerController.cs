@@ -1155,9 +1155,7 @@ public class PlayerController : MonoBehaviour
 
     public void GetRandomAbility()
     {
-        int temp = Random.Range(0, 4);
-
-        switch (temp)
+        switch (Random.Range(0, 4))
         {
             case 0:
                 _nextAbility = NextAbility.SURF;

@@ -188,8 +188,7 @@ public class PlayerTriggerScript : MonoBehaviour
                         PlayerController.CAN_HIT_SIDE_WALL = false;
                     }
 
-                    GameObject currentGO = other.gameObject;
-                    _lastHitGO = currentGO;
+                    _lastHitGO = other.gameObject;
 
                 }
             }
@@ -207,8 +206,7 @@ public class PlayerTriggerScript : MonoBehaviour
                         PlayerController.CAN_HIT_SIDE_WALL = false;
                     }
 
-                    GameObject currentGO = other.gameObject;
-                    _lastHitGO = currentGO;
+                    _lastHitGO = other.gameObject;
 
                 }
             }

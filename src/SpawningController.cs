@@ -506,7 +506,6 @@ public class SpawningController : MonoBehaviour {
     {
         if(PlayerController.DESTROY_ON)
         {
-            bool changeLane = false;
             List<GameObject> prep = new List<GameObject>();
             for(int j=0;j<currentDestroyingPattern.instantiatedObjects.Length;j++)
             {
@@ -528,10 +527,9 @@ public class SpawningController : MonoBehaviour {
                 //najdemnajblizsie
                 GameObject go = null;
                 float minDistanceNearest = float.PositiveInfinity;
-                Vector3 position = pos;
                 foreach (GameObject g in prep)
                 {
-                    float dist = g.transform.position.z - position.z;
+                    float dist = g.transform.position.z - pos.z;
                     if (dist < minDistanceNearest)
                     {
                         minDistanceNearest = dist;
