@@ -11,7 +11,7 @@ public class SpawnPatternOnShortTunel : MonoBehaviour
 	{
 		if (_bCanSpawn)
 		{
-			this._spawnedPattern = SpawningController.Instance.SpawnNextPatternForTunel(base.transform.position.z + 40f);
+			_spawnedPattern = SpawningController.Instance.SpawnNextPatternForTunel(transform.position.z + 40f);
 		}
 		else
 		{
